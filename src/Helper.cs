@@ -9,7 +9,7 @@ using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.TorlaTro.Logger;
 using Resto.Front.Api.TorlaTro.Properties;
 
-namespace Resto.Front.Api.TorlaTro
+namespace Resto.Front.Api.TorlaTro.Helpers
 {
     /// <summary>
     /// Extension helpers for the hotel charge flow: builds the receipt payload and maps each till

@@ -83,7 +83,7 @@ namespace Resto.Front.Api.TorlaTro
                         GUESTS guests = JalrerenShelterApi.FindGuests(
                             roomNumber.Value,
                             PluginContext.Operations.GetOrderById(orderId).ResultSum,
-                            Resto.Front.Api.TorlaTro.Helpers.Helper.GetTransaction());
+                            Resto.Front.Api.TorlaTro.Helpers.Helper.GetTransaction(null));
                         // An empty record list is rejected before the chooser is shown.
                         if (guests.RECORDSET.RECORD.Count == 0)
                         {
