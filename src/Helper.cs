@@ -196,9 +196,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                 var h = (username + ":" + password);
                 var cache = new CredentialCache { { new Uri(url), "Basic", new NetworkCredential(username, password) } };
                 request.Credentials = cache;
-                // The header is built from UTF-16 bytes (Encoding.Unicode), not ASCII or UTF-8,
-                // and sent alongside the credential cache.
-                request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.Unicode.GetBytes(h)));
+                request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(h)));
                 using (var response = request.GetResponse())
                 {
                     if (response != null)
