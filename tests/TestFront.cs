@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Resto.Front.Api.Data.Payments;
 using Resto.Front.Api.Host;
 using Resto.Front.Api.TorlaTro.Properties;
 using Servers;
@@ -17,7 +18,7 @@ namespace Resto.Front.Api.TorlaTro.Tests
     /// </summary>
     internal sealed class TestFront : IDisposable
     {
-        private const string Host = "localhost:7797";
+        public const string Host = "localhost:7797";
         private readonly Dictionary<string, object> saved = new Dictionary<string, object>();
 
         public TestFront()
@@ -43,8 +44,28 @@ namespace Resto.Front.Api.TorlaTro.Tests
         }
 
         public Operations Operations { get; } = new Operations();
+        public IPaymentProcessor Processor => Operations.PaymentSystems.Single();
         public StandInServers Servers { get; }
         public string ConfigsFolder { get; } = Path.Combine(Path.GetTempPath(), "torlatro-" + Guid.NewGuid());
+
+        /// <summary>An order of two product lines, opened on the 5th, number 123, total 950.</summary>
+        public static Order NewOrder()
+        {
+            var order = new Order { Number = 123, EstimatedGuestsCount = 2, OpenTime = new DateTime(2026, 12, 5, 12, 0, 0), Cashier = new User { Name = "Anna" }, Waiter = new User { Name = "Oleg" }, ResultSum = 950m, FullSum = 950m };
+            order.Items.Add(new OrderProductItem { Product = new Product { Number = "101", Name = "Soup" }, Amount = 2, Price = 250m, ResultSum = 500m, TaxPercent = 10m });
+            order.Items.Add(new OrderProductItem { Product = new Product { Number = "202", Name = "Steak" }, Amount = 1, Price = 450m, ResultSum = 450m });
+            return order;
+        }
+
+        /// <summary>Starts the plug-in and puts a new order on the terminal with the plug-in's payment item on it.</summary>
+        public Order StartWithOrder()
+        {
+            new TorlaTro();
+            var order = NewOrder();
+            order.Payments.Add(new PaymentItem { Type = new PaymentType { Name = Processor.PaymentSystemName } });
+            Operations.Orders.Add(order);
+            return order;
+        }
 
         public void Set(string name, object value)
         {

@@ -1,6 +1,3 @@
-using System.IO;
-using System.Linq;
-using Resto.Front.Api.Host;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,16 +9,13 @@ namespace Resto.Front.Api.TorlaTro.Tests
         [Fact]
         public void StartRegistersThePaymentSystem()
         {
-            var operations = new Operations();
-            PluginContext.Operations = operations;
-            PluginContext.Integration = new ConfigsFolder(Path.GetTempPath());
-            PluginContext.Log = new ConsoleLog();
+            using (var front = new TestFront())
+            {
+                new TorlaTro();
 
-            new TorlaTro();
-
-            var processor = operations.PaymentSystems.Single();
-            Assert.Equal("JalrerenShelter", processor.PaymentSystemKey);
-            Assert.Equal("Jalreren Shelter Payment", processor.PaymentSystemName);
+                Assert.Equal("JalrerenShelter", front.Processor.PaymentSystemKey);
+                Assert.Equal("Jalreren Shelter Payment", front.Processor.PaymentSystemName);
+            }
         }
     }
 }

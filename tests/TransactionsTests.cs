@@ -46,7 +46,7 @@ namespace Resto.Front.Api.TorlaTro.Tests
             using (new TestFront())
             {
                 var sql = "select * FROM entity where id ='" + Bar + "'";
-                Assert.Null(Helper.GetData("localhost:7797", "admin", "wrong", sql));
+                Assert.Null(Helper.GetData(TestFront.Host, "admin", "wrong", sql));
             }
         }
     }
