@@ -66,7 +66,7 @@ namespace Resto.Front.Api.Host
 
         public ICredentials GetCredentials() => credentials;
 
-        public IEditSession CreateEditSession() => new EditSession(this);
+        public IEditSession CreateEditSession() => new EditSession();
 
         public void SubmitChanges(IEditSession session, ICredentials credentials)
         {
@@ -77,15 +77,9 @@ namespace Resto.Front.Api.Host
 
         private sealed class EditSession : IEditSession
         {
-            private readonly Operations operations;
             private readonly List<Action> changes = new List<Action>();
 
-            public EditSession(Operations operations)
-            {
-                this.operations = operations;
-            }
-
-            private List<IPaymentItem> PaymentsOf(IOrder order) => ((Order)operations.GetOrderById(order.Id)).Payments;
+            private static List<IPaymentItem> PaymentsOf(IOrder order) => ((Order)order).Payments;
 
             public IPaymentItem AddPaymentItem(decimal sum, object additionalData, IPaymentType paymentType, IOrder order, IUser user)
             {
