@@ -19,8 +19,8 @@ namespace Resto.Front.Api.TorlaTro.Helpers
     {
         private static readonly PluginLogger _logger = new PluginLogger("Helper");
         /// <summary>
-        /// Filled only by FillTransactions; null until then, and GetTransaction then returns 0 for
-        /// every till.
+        /// Filled only by FillTransactions; null until then, and GetTransaction then returns the
+        /// default transaction for every till.
         /// </summary>
         public static Dictionary<Guid, int> Transactions = null;
         /// <summary>
@@ -77,7 +77,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                                 Id = orderItem.Id.ToString(),
                                 Type = "dish",
                                 Code = orderItem.Product.Number,
-                                Quantity = orderItem.Amount.ToString(),
+                                Quantity = orderItem.Amount.ToString().Replace(",", "."),
                                 Price = orderItem.Price.ToString().Replace(",", "."),
                                 Sum = orderItem.ResultSum.ToString().Replace(",", "."),
                                 Name = orderItem.Product.Name
@@ -91,7 +91,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                             // percent gives "25". A line with no tax rate still gets a single
                             // zero-rate TAX entry, so Count = "1" always holds.
                             if (orderItem.TaxPercent != null)
-                                line.LINETAXES.TAX.Add(new TAX { Rate = orderItem.TaxPercent.Value.ToString(), Sum = (orderItem.ResultSum * orderItem.TaxPercent.Value / 100).ToString().Replace(",", ".") });
+                                line.LINETAXES.TAX.Add(new TAX { Rate = orderItem.TaxPercent.Value.ToString().Replace(",", "."), Sum = (orderItem.ResultSum * orderItem.TaxPercent.Value / 100).ToString().Replace(",", ".") });
                             else 
                                 line.LINETAXES.TAX.Add(new TAX { Rate = "0", Sum = "0"});
 
@@ -124,7 +124,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                     };
 
                     foreach (var discountItem in order.Discounts)
-                        data.CHECKDISCOUNTS.DISCOUNT.Add(new DISCOUNT { Id = discountItem.DiscountType.Id.ToString(), Name = discountItem.DiscountType.Name, Sum = discountItem.ToString().Replace(",", ".") });
+                        data.CHECKDISCOUNTS.DISCOUNT.Add(new DISCOUNT { Id = discountItem.DiscountType.Id.ToString(), Name = discountItem.DiscountType.Name, Sum = discountItem.Sum.ToString().Replace(",", ".") });
                 }
 
                 return data;
@@ -156,7 +156,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                         // An entry without a '|' or with a non-numeric code throws, and the outer
                         // catch ends the whole fill.
                         var posname = t.Split('|')[0]; var tr = int.Parse(t.Split('|')[1]);
-                        if (res.Trim() == posname.Trim())
+                        if (res?.Trim() == posname.Trim())
                         {
                             _logger.Info($"pos {posname} transaction {tr}", "FillTransactions");
                             // Add throws if two settings entries match the same till name, which
@@ -291,7 +291,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
 
             _logger.Info($"Conception {pos.Conception?.Name} code {pos.Conception?.Code} pos {pos.Id}", "GetTransaction");
 
-            var transaction = 0;
+            var transaction = Settings.Default.DefaultTransaction;
 
             // 1. получить по pointofsale список из settings
 

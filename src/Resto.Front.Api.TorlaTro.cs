@@ -87,7 +87,7 @@ namespace Resto.Front.Api.TorlaTro
                                 Id = product.Id.ToString(),
                                 Type = "dish",
                                 Code = product.Product.Number,
-                                Quantity = product.Amount.ToString(),
+                                Quantity = product.Amount.ToString().Replace(",", "."),
                                 Price = product.Price.ToString().Replace(",", "."),
                                 Sum = product.ResultSum.ToString().Replace(",", "."),
                                 Name = product.Product.Name,
@@ -104,7 +104,7 @@ namespace Resto.Front.Api.TorlaTro
                             {
                                 line.LINETAXES.TAX.Add(new TAX()
                                 {
-                                    Rate = product.TaxPercent.Value.ToString(),
+                                    Rate = product.TaxPercent.Value.ToString().Replace(",", "."),
                                     Sum = (product.ResultSum * product.TaxPercent.Value / 100).ToString().Replace(",", "."),
                                 });
                             }
@@ -152,7 +152,7 @@ namespace Resto.Front.Api.TorlaTro
                             {
                                 Id = itemDiscount.DiscountType.Id.ToString(),
                                 Name = itemDiscount.DiscountType.Name,
-                                Sum = itemDiscount.ToString().Replace(",", "."),
+                                Sum = itemDiscount.Sum.ToString().Replace(",", "."),
                             });
                         }
                     }
@@ -188,9 +188,9 @@ namespace Resto.Front.Api.TorlaTro
                         // Int32.Parse throws on a code that is not numeric, which stops the whole
                         // fill.
                         int transaksione = Int32.Parse(stringPair.Split('|')[1]);
-                        // If GetData returned null, Trim throws here and the remaining points of
-                        // sale are not mapped.
-                        if (res.Trim() == name.Trim())
+                        // If GetData returned null, the point of sale matches no name and gets no
+                        // entry; the remaining points of sale are still mapped.
+                        if (res?.Trim() == name.Trim())
                         {
                             PluginContext.Log.InfoFormat("pos {0} transaction {1}", name, transaksione);
                             // Dictionary.Add throws if two configured names match the same point
@@ -212,13 +212,14 @@ namespace Resto.Front.Api.TorlaTro
         /// </summary>
         public static string GetData(string server, string login, string passw, string sql)
         {
+            var before = System.Threading.Thread.CurrentThread.CurrentCulture;
             try
             {
                 string url = "http://" + server + "/resto/service/maintance/sql.jsp?sql=" + sql;
                 PluginContext.Log.InfoFormat(url);
                 var invariantCulture = new System.Globalization.CultureInfo("ru-RU");
-                // This changes the culture of the calling thread, and the change persists after
-                // the method returns. That affects later decimal formatting on the same thread.
+                // This changes the culture of the calling thread for the request only; the finally
+                // block puts it back.
                 System.Threading.Thread.CurrentThread.CurrentCulture = invariantCulture;
                 WebRequest webRequest = WebRequest.Create(url);
                 webRequest.Headers.Add("Accept-Language", invariantCulture.Name);
@@ -239,7 +240,7 @@ namespace Resto.Front.Api.TorlaTro
                 // a challenge.
                 webRequest.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(authlogin)));
 
-                WebResponse webResponse = webRequest.GetResponse();
+                using (WebResponse webResponse = webRequest.GetResponse())
                 if (webResponse != null)
                 {
                     Stream Answer = webResponse.GetResponseStream();
@@ -267,6 +268,10 @@ namespace Resto.Front.Api.TorlaTro
                 PluginContext.Log.InfoFormat(ex.ToString());
                 return null;
             }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = before;
+            }
 
         }
 
@@ -287,9 +292,9 @@ namespace Resto.Front.Api.TorlaTro
             }
 
             PluginContext.Log.InfoFormat("Conception {0} code {1} pos {2}", pos?.Conception?.Name, pos?.Conception?.Code, pos?.Id);
-            // A point of sale that is missing from the map yields 0, not DefaultTransaction. This
-            // also happens when FillTransactions has not run.
-            int transaction = 0;
+            // A point of sale that is missing from the map yields DefaultTransaction. This also
+            // happens when FillTransactions has not run.
+            int transaction = Settings.Default.DefaultTransaction;
 
             if (Transactions != null && Transactions.ContainsKey(pos.Id))
             {

@@ -25,6 +25,7 @@ namespace Resto.Front.Api.TorlaTro
     public class TorlaTro : IFrontPlugin, IDisposable
     {
         private static readonly PluginLogger _logger = new PluginLogger("TorlaTro");
+        private static Thread _uiThread;
 
         public TorlaTro()
         {
@@ -144,6 +145,7 @@ namespace Resto.Front.Api.TorlaTro
                 // WPF windows require an STA thread.
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
+                _uiThread = thread;
                 // Blocks the constructor until the dispatcher is running, so Application.Current
                 // is set before any payment dialog can use it.
                 uiThreadStartedSignal.WaitOne();
@@ -152,10 +154,14 @@ namespace Resto.Front.Api.TorlaTro
 
         private static void ShutdownUiDispatcher()
         {
-            // This also shuts down a dispatcher the plug-in did not create if Application.Current
-            // already existed at load. Join waits for its thread to finish.
+            // Only the dispatcher the plug-in started is shut down; an Application that already
+            // existed at load belongs to the host. Join waits for its thread, unless called on it.
+            if (_uiThread == null)
+                return;
             System.Windows.Application.Current.Dispatcher.InvokeShutdown();
-            System.Windows.Application.Current.Dispatcher.Thread.Join();
+            if (_uiThread != Thread.CurrentThread)
+                _uiThread.Join();
+            _uiThread = null;
         }
     }
 }

@@ -52,13 +52,14 @@ namespace Resto.Front.Api.TorlaTro.Tests
         {
             var order = TestFront.NewOrder();
             var type = new DiscountType { Name = "Staff" };
-            order.Discounts.Add(new DiscountItem { DiscountType = type });
+            order.Discounts.Add(new DiscountItem { DiscountType = type, Sum = 50m });
 
             Assert.Null(Helper.ToCheckData(order).CHECKDISCOUNTS);
 
             order.ResultSum = 900m;
             var discount = Assert.Single(Helper.ToCheckData(order).CHECKDISCOUNTS.DISCOUNT);
-            Assert.Equal((type.Id.ToString(), "Staff"), (discount.Id, discount.Name));
+            Assert.Equal((type.Id.ToString(), "Staff", "50"), (discount.Id, discount.Name, discount.Sum));
+            Assert.Equal("50", Assert.Single(Extensions.ToCheckData(order).CHECKDISCOUNTS.DISCOUNT).Sum);
         }
 
         [Fact]
@@ -70,7 +71,8 @@ namespace Resto.Front.Api.TorlaTro.Tests
                 Helper.Transactions = new Dictionary<Guid, int> { [bar.Id] = 11 };
 
                 Assert.Equal(11, Helper.GetTransaction(bar));
-                Assert.Equal(0, Helper.GetTransaction(new PointOfSale()));
+                Assert.Equal(1, Helper.GetTransaction(new PointOfSale()));
+                Assert.Equal(1, Extensions.GetTransaction(new PointOfSale()));
                 Assert.Equal(1, Helper.GetTransaction(null));
 
                 front.Set("UseMultipleTransactions", false);

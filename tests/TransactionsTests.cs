@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using Resto.Front.Api.Host;
 using Resto.Front.Api.TorlaTro.Helpers;
 using Xunit;
 
@@ -17,12 +18,16 @@ namespace Resto.Front.Api.TorlaTro.Tests
         {
             using (var front = new TestFront())
             {
+                // A till the back-office does not know comes first: it gets no code, the others still do.
+                front.Operations.PointsOfSale.Insert(0, new PointOfSale());
                 new TorlaTro();
 
                 var expected = new Dictionary<Guid, int> { [Bar] = 11, [Restaurant] = 12 };
                 Assert.Equal(expected, Helper.Transactions);
                 var saved = File.ReadAllText(Path.Combine(front.ConfigsFolder, "transactions.json"));
                 Assert.Equal(expected, JsonConvert.DeserializeObject<Dictionary<Guid, int>>(saved));
+                Extensions.FillTransactions();
+                Assert.Equal(expected, Extensions.Transactions);
             }
         }
 

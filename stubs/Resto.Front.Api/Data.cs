@@ -93,6 +93,7 @@ namespace Resto.Front.Api.Data.Orders
     public interface IDiscountItem
     {
         IDiscountType DiscountType { get; }
+        decimal Sum { get; }
     }
 }
 

@@ -65,6 +65,7 @@ namespace Resto.Front.Api.Host
     public sealed class DiscountItem : IDiscountItem
     {
         public IDiscountType DiscountType { get; set; }
+        public decimal Sum { get; set; }
     }
 
     public sealed class Order : IOrder
