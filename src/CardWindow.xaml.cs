@@ -36,7 +36,7 @@ public partial class CardWindow : Window
     /// <summary>
     /// Отменяет и закрывает окно
     /// </summary>
-    private void Discline(object sender, RoutedEventArgs e)
+    private void Decline(object sender, RoutedEventArgs e)
     {
         // Setting false explicitly makes Cancel reset any earlier confirmation on a reused
         // instance.

@@ -223,13 +223,13 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                                 var rowXmlSerializer = new System.Xml.Serialization.XmlSerializer(typeof(R));
                                 // Each result row holds its own XML in the Xml field, which needs
                                 // a second deserialisation into R.
-                                var userXml = result?.ResultSet?.Row.FirstOrDefault();
-                                R user;
-                                using (var reader = new StringReader(userXml.Xml))
+                                var row = result?.ResultSet?.Row.FirstOrDefault();
+                                R entity;
+                                using (var reader = new StringReader(row.Xml))
                                 {
-                                    user = rowXmlSerializer.Deserialize(reader) as R;
+                                    entity = rowXmlSerializer.Deserialize(reader) as R;
                                 }
-                                return user.Name.CustomValue;
+                                return entity.Name.CustomValue;
                             }
                         }
                     }

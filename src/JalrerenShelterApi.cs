@@ -31,12 +31,12 @@ namespace Resto.Front.Api.TorlaTro
             return result;
         }
 
-        public static int GetIdent(int foilo)
+        public static int GetIdent(int folio)
         {
-            return GetFolio(foilo);
+            return GetFolio(folio);
         }
 
-        public static GUESTS FindGuests(int number, decimal cost, int TransactionId)
+        public static GUESTS FindGuests(int number, decimal cost, int transactionId)
         {
             try
             {
@@ -44,7 +44,7 @@ namespace Resto.Front.Api.TorlaTro
                 findRequest.FUNCNAME = "HOTELINTERFACE_CHECKROOMINFO";
                 findRequest.PARAMETERS = new PARAMETERS();
                 findRequest.PARAMETERS.UNITNUM = Settings.Default.UnitNum;
-                findRequest.PARAMETERS.TRANSACTIONID = TransactionId.ToString();
+                findRequest.PARAMETERS.TRANSACTIONID = transactionId.ToString();
                 // Cost uses a dot separator whatever the current culture, e.g. "1234,5" becomes
                 // "1234.5".
                 findRequest.PARAMETERS.COST = cost.ToString(CultureInfo.CurrentCulture).Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
@@ -66,7 +66,7 @@ namespace Resto.Front.Api.TorlaTro
             }
         }
 
-        public static RESPONSE Pay(string ident, decimal cost, string cheque, int waiter, int cashier, int guests, int TransactionId, CHECKDATA data)
+        public static RESPONSE Pay(string ident, decimal cost, string cheque, int waiter, int cashier, int guests, int transactionId, CHECKDATA data)
         {
             try
             {
@@ -74,7 +74,7 @@ namespace Resto.Front.Api.TorlaTro
                 payRequest.FUNCNAME = "HOTELINTERFACE_INVOKETRANSACTION";
                 payRequest.PARAMETERS = new PARAMETERS();
                 payRequest.PARAMETERS.UNITNUM = Settings.Default.UnitNum;
-                payRequest.PARAMETERS.TRANSACTIONID = TransactionId.ToString();
+                payRequest.PARAMETERS.TRANSACTIONID = transactionId.ToString();
                 payRequest.PARAMETERS.COST = cost.ToString(CultureInfo.CurrentCulture).Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
                 payRequest.PARAMETERS.IDENT = ident;
                 payRequest.PARAMETERS.CHECKNUM = cheque;
@@ -106,7 +106,7 @@ namespace Resto.Front.Api.TorlaTro
             }
         }
 
-        public static RESPONSE Return(string ident, decimal cost, string cheque, int TransactionId)
+        public static RESPONSE Return(string ident, decimal cost, string cheque, int transactionId)
         {
             try
             {
@@ -114,7 +114,7 @@ namespace Resto.Front.Api.TorlaTro
                 returnRequest.FUNCNAME = "HOTELINTERFACE_DELETETRANSACTION";
                 returnRequest.PARAMETERS = new PARAMETERS();
                 returnRequest.PARAMETERS.UNITNUM = Settings.Default.UnitNum;
-                returnRequest.PARAMETERS.TRANSACTIONID = TransactionId.ToString();
+                returnRequest.PARAMETERS.TRANSACTIONID = transactionId.ToString();
                 returnRequest.PARAMETERS.COST = cost.ToString(CultureInfo.CurrentCulture).Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
                 // A reversal passes the ident in FOLIO rather than IDENT.
                 returnRequest.PARAMETERS.FOLIO = ident.ToString();

@@ -141,19 +141,19 @@ namespace Resto.Front.Api.TorlaTro
                         context.SetRollbackData(record);
                         break;
                     case 2:
-                        var folioByCard = viewManager.ShowExtendedInputDialog(
+                        var cardInput = viewManager.ShowExtendedInputDialog(
                             "Выберите действие",
                             "Считайте карту",
                             new ExtendedInputDialogSettings { EnableCardSlider = true, NumericInputMode = NumericInputMode.NumericString, TabTitleNumericString = "Введите номер карты" },
                             yesButtonTitle: null);
 
-                        if (folioByCard == null)
+                        if (cardInput == null)
                         {
                             throw new PaymentActionFailedException("Не считана карта");
                         }
                         // Either a typed number or track 2 of a swiped card is accepted. If the
                         // result is of neither type, card is null.
-                        string card = (folioByCard as StringInputDialogResult)?.Result ?? (folioByCard as CardInputDialogResult)?.Track2;
+                        string card = (cardInput as StringInputDialogResult)?.Result ?? (cardInput as CardInputDialogResult)?.Track2;
 
                         // int.Parse throws when the returned FOLIO is not an integer. The general
                         // catch below turns that into a PaymentActionFailedException.

@@ -131,11 +131,11 @@ namespace Resto.Front.Api.TorlaTro
 
                 foreach (var itemPayment in order.Payments)
                 {
-                    var pymnt = new PAYMENT();
-                    pymnt.Paytype = itemPayment.Type.Name.ToString();
-                    pymnt.Sum = itemPayment.Sum.ToString().Replace(",", ".");
-                    pymnt.Name = itemPayment.Type.Name;
-                    checkdata.CHECKPAYMENTS.PAYMENT.Add(pymnt);
+                    var payment = new PAYMENT();
+                    payment.Paytype = itemPayment.Type.Name.ToString();
+                    payment.Sum = itemPayment.Sum.ToString().Replace(",", ".");
+                    payment.Name = itemPayment.Type.Name;
+                    checkdata.CHECKPAYMENTS.PAYMENT.Add(payment);
                 }
 
                 // The discount block is only created when the result sum differs from the full
@@ -187,15 +187,15 @@ namespace Resto.Front.Api.TorlaTro
                         string name = stringPair.Split('|')[0];
                         // Int32.Parse throws on a code that is not numeric, which stops the whole
                         // fill.
-                        int transaksione = Int32.Parse(stringPair.Split('|')[1]);
+                        int transactionCode = Int32.Parse(stringPair.Split('|')[1]);
                         // If GetData returned null, the point of sale matches no name and gets no
                         // entry; the remaining points of sale are still mapped.
                         if (res?.Trim() == name.Trim())
                         {
-                            PluginContext.Log.InfoFormat("pos {0} transaction {1}", name, transaksione);
+                            PluginContext.Log.InfoFormat("pos {0} transaction {1}", name, transactionCode);
                             // Dictionary.Add throws if two configured names match the same point
                             // of sale, which also ends the fill.
-                            Transactions.Add(pos.Id, transaksione);
+                            Transactions.Add(pos.Id, transactionCode);
                         }
                     }
                 }
@@ -217,12 +217,12 @@ namespace Resto.Front.Api.TorlaTro
             {
                 string url = "http://" + server + "/resto/service/maintance/sql.jsp?sql=" + sql;
                 PluginContext.Log.InfoFormat(url);
-                var invariantCulture = new System.Globalization.CultureInfo("ru-RU");
+                var culture = new System.Globalization.CultureInfo("ru-RU");
                 // This changes the culture of the calling thread for the request only; the finally
                 // block puts it back.
-                System.Threading.Thread.CurrentThread.CurrentCulture = invariantCulture;
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
                 WebRequest webRequest = WebRequest.Create(url);
-                webRequest.Headers.Add("Accept-Language", invariantCulture.Name);
+                webRequest.Headers.Add("Accept-Language", culture.Name);
                 // The timeout is in milliseconds, so 1,000,000 ms is about 16.7 minutes.
                 webRequest.Timeout = 1000000;
                 string authUserID = login;
@@ -243,20 +243,20 @@ namespace Resto.Front.Api.TorlaTro
                 using (WebResponse webResponse = webRequest.GetResponse())
                 if (webResponse != null)
                 {
-                    Stream Answer = webResponse.GetResponseStream();
-                    if (Answer != null)
+                    Stream answer = webResponse.GetResponseStream();
+                    if (answer != null)
                     {
 
-                        XmlSerializer serializerR = new XmlSerializer(typeof(Root));
-                        Root stuff = serializerR.Deserialize(Answer) as Root;
-                        if (stuff != null)
+                        XmlSerializer rootSerializer = new XmlSerializer(typeof(Root));
+                        Root root = rootSerializer.Deserialize(answer) as Root;
+                        if (root != null)
                         {
-                            XmlSerializer serializerE = new XmlSerializer(typeof(R));
+                            XmlSerializer entitySerializer = new XmlSerializer(typeof(R));
                             // Only the first row is read. Its Xml field is itself an XML document
                             // that is deserialized separately.
-                            string xml = stuff?.ResultSet?.Row?.FirstOrDefault()?.Xml;
-                            var stuff1 = serializerE.Deserialize(new StringReader(xml)) as R;
-                            return stuff1.Name.CustomValue;
+                            string xml = root?.ResultSet?.Row?.FirstOrDefault()?.Xml;
+                            var entity = entitySerializer.Deserialize(new StringReader(xml)) as R;
+                            return entity.Name.CustomValue;
                         }
 
                     }
