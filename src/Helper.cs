@@ -112,7 +112,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                 data.CHECKPAYMENTS.Count = order.Payments.Count.ToString();
 
                 foreach (var paymentItem in order.Payments)
-                    data.CHECKPAYMENTS.PAYMENT.Add(new PAYMENT { Paytype = paymentItem.Type.Name.ToString(), Sum = paymentItem.Sum.ToString().Replace(",", "."), Name = paymentItem.Type.Name});
+                    data.CHECKPAYMENTS.PAYMENT.Add(new PAYMENT { Paytype = paymentItem.Type.Name, Sum = paymentItem.Sum.ToString().Replace(",", "."), Name = paymentItem.Type.Name});
 
                 // The discounts block is sent only when the order total differs from the full sum
                 // and at least one discount exists; otherwise CHECKDISCOUNTS stays null.
@@ -176,7 +176,7 @@ namespace Resto.Front.Api.TorlaTro.Helpers
         /// Runs a query on the back-office maintenance endpoint and returns the name of the first
         /// row, or null on any error.
         /// </summary>
-        public static string GetData(string server, string login, string passw, string sql)
+        public static string GetData(string server, string login, string password, string sql)
         {
             var before = Thread.CurrentThread.CurrentCulture;
             try
@@ -191,12 +191,10 @@ namespace Resto.Front.Api.TorlaTro.Helpers
                 var request = WebRequest.Create(url);
                 request.Headers.Add("Accept-Language", culture.Name);
                 request.Timeout = 1000000;
-                var username = login;
-                var password = passw;
-                var h = (username + ":" + password);
-                var cache = new CredentialCache { { new Uri(url), "Basic", new NetworkCredential(username, password) } };
+                var credentials = login + ":" + password;
+                var cache = new CredentialCache { { new Uri(url), "Basic", new NetworkCredential(login, password) } };
                 request.Credentials = cache;
-                request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(h)));
+                request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(credentials)));
                 using (var response = request.GetResponse())
                 {
                     if (response != null)

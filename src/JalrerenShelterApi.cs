@@ -24,11 +24,8 @@ namespace Resto.Front.Api.TorlaTro
         /// </summary>
         public static int GetFolio(int ident)
         {
-            var folio = ident;
             var pool = Convert.ToUInt32("04000000", 16);
-            int result = 0;
-            result = (int)(folio ^ pool);
-            return result;
+            return (int)(ident ^ pool);
         }
 
         public static int GetIdent(int folio)
@@ -117,7 +114,7 @@ namespace Resto.Front.Api.TorlaTro
                 returnRequest.PARAMETERS.TRANSACTIONID = transactionId.ToString();
                 returnRequest.PARAMETERS.COST = cost.ToString(CultureInfo.CurrentCulture).Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".");
                 // A reversal passes the ident in FOLIO rather than IDENT.
-                returnRequest.PARAMETERS.FOLIO = ident.ToString();
+                returnRequest.PARAMETERS.FOLIO = ident;
                 returnRequest.PARAMETERS.CHECKNUM = cheque;
                 var response = Send(returnRequest);
                 if (response.ERRORCODE == "0")

@@ -83,7 +83,7 @@ namespace Resto.Front.Api.TorlaTro
                         GUESTS guests = JalrerenShelterApi.FindGuests(
                             roomNumber.Value,
                             PluginContext.Operations.GetOrderById(orderId).ResultSum,
-                            Resto.Front.Api.TorlaTro.Helpers.Helper.GetTransaction(null));
+                            Helper.GetTransaction(null));
                         // An empty record list is rejected before the chooser is shown.
                         if (guests.RECORDSET.RECORD.Count == 0)
                         {
@@ -163,7 +163,7 @@ namespace Resto.Front.Api.TorlaTro
                 }
 
             }
-            catch (PaymentActionFailedException paex)
+            catch (PaymentActionFailedException)
             {
                 // Exceptions that are already payment failures are rethrown unchanged, so their
                 // message reaches the cashier without a second log entry.
@@ -223,7 +223,7 @@ namespace Resto.Front.Api.TorlaTro
                 // The item's sum is fixed at the order total, with a range of 0 to the total.
                 SetType(paymentItem.Type, order.Id, order.ResultSum, 0, order.ResultSum, operationService);
             }
-            catch (PaymentActionFailedException paex)
+            catch (PaymentActionFailedException)
             {
                 throw;
             }
@@ -337,7 +337,7 @@ namespace Resto.Front.Api.TorlaTro
                 // The check reference is the two-digit day the order opened followed by the order
                 // number. For example, an order opened on the 5th with number 123 gives "05123".
                 // ReturnPayment builds it the same way, so both sides of a refund match.
-                var response = JalrerenShelterApi.Pay(data.IDENT, sum, order.OpenTime.ToString("dd") + order.Number, 1, 1, order.EstimatedGuestsCount, Resto.Front.Api.TorlaTro.Helpers.Helper.GetTransaction(pointOfSale), Resto.Front.Api.TorlaTro.Helpers.Helper.ToCheckData(order));
+                var response = JalrerenShelterApi.Pay(data.IDENT, sum, order.OpenTime.ToString("dd") + order.Number, 1, 1, order.EstimatedGuestsCount, Helper.GetTransaction(pointOfSale), Helper.ToCheckData(order));
 
                 // Only ERRORCODE "0" counts as success. Any other code fails the payment with the
                 // server's ERRORTEXT.
@@ -350,7 +350,7 @@ namespace Resto.Front.Api.TorlaTro
                     throw new PaymentActionFailedException(response.ERRORTEXT);
                 }
             }
-            catch (PaymentActionFailedException paex)
+            catch (PaymentActionFailedException)
             {
                 throw;
             }
@@ -391,7 +391,7 @@ namespace Resto.Front.Api.TorlaTro
 
                 // The refund uses the same day-plus-number reference as Pay, and the transaction
                 // number comes from the point of sale.
-                var response = JalrerenShelterApi.Return(data.IDENT, sum, order.OpenTime.ToString("dd") + order.Number, Resto.Front.Api.TorlaTro.Helpers.Helper.GetTransaction(pointOfSale));
+                var response = JalrerenShelterApi.Return(data.IDENT, sum, order.OpenTime.ToString("dd") + order.Number, Helper.GetTransaction(pointOfSale));
 
                 if (response.ERRORCODE == "0")
                 {
@@ -403,7 +403,7 @@ namespace Resto.Front.Api.TorlaTro
                 }
 
             }
-            catch (PaymentActionFailedException paex)
+            catch (PaymentActionFailedException)
             {
                 throw;
             }

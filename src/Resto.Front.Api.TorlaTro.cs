@@ -11,6 +11,7 @@ namespace Resto.Front.Api.TorlaTro
     using System.Xml;
     using System.Xml.Serialization;
     using Resto.Front.Api.Data.Common;
+    using Resto.Front.Api.Data.Orders;
     using Resto.Front.Api.Data.Organization;
     using Resto.Front.Api.Exceptions;
     using Resto.Front.Api.TorlaTro.Properties;
@@ -23,7 +24,7 @@ namespace Resto.Front.Api.TorlaTro
         /// Builds the receipt record from an order. Any exception is logged and null is returned,
         /// so callers must handle a null result.
         /// </summary>
-        public static CHECKDATA ToCheckData(this global::Resto.Front.Api.Data.Orders.IOrder order)
+        public static CHECKDATA ToCheckData(this IOrder order)
         {
 
             try
@@ -70,10 +71,10 @@ namespace Resto.Front.Api.TorlaTro
                 foreach (var orderItem in order.Items)
                 {
 
-                    if (orderItem is global::Resto.Front.Api.Data.Orders.IOrderProductItem)
+                    if (orderItem is IOrderProductItem)
                     {
 
-                        global::Resto.Front.Api.Data.Orders.IOrderProductItem product = orderItem as global::Resto.Front.Api.Data.Orders.IOrderProductItem;
+                        IOrderProductItem product = orderItem as IOrderProductItem;
 
                         if (!product.Deleted)
                         {
@@ -132,7 +133,7 @@ namespace Resto.Front.Api.TorlaTro
                 foreach (var itemPayment in order.Payments)
                 {
                     var payment = new PAYMENT();
-                    payment.Paytype = itemPayment.Type.Name.ToString();
+                    payment.Paytype = itemPayment.Type.Name;
                     payment.Sum = itemPayment.Sum.ToString().Replace(",", ".");
                     payment.Name = itemPayment.Type.Name;
                     checkdata.CHECKPAYMENTS.PAYMENT.Add(payment);
@@ -210,9 +211,9 @@ namespace Resto.Front.Api.TorlaTro
         /// Runs the query on the back-office server and returns the name value from the first
         /// result row. It returns null on any failure or when there is no response.
         /// </summary>
-        public static string GetData(string server, string login, string passw, string sql)
+        public static string GetData(string server, string login, string password, string sql)
         {
-            var before = System.Threading.Thread.CurrentThread.CurrentCulture;
+            var before = Thread.CurrentThread.CurrentCulture;
             try
             {
                 string url = "http://" + server + "/resto/service/maintance/sql.jsp?sql=" + sql;
@@ -220,18 +221,16 @@ namespace Resto.Front.Api.TorlaTro
                 var culture = new System.Globalization.CultureInfo("ru-RU");
                 // This changes the culture of the calling thread for the request only; the finally
                 // block puts it back.
-                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentCulture = culture;
                 WebRequest webRequest = WebRequest.Create(url);
                 webRequest.Headers.Add("Accept-Language", culture.Name);
                 // The timeout is in milliseconds, so 1,000,000 ms is about 16.7 minutes.
                 webRequest.Timeout = 1000000;
-                string authUserID = login;
-                string authUserPassword = passw;
-                string authlogin = authUserID + ":" + authUserPassword;
+                string authlogin = login + ":" + password;
 
                 CredentialCache myCredentialCache = new CredentialCache();
 
-                NetworkCredential myNetworkCredential = new NetworkCredential(authUserID, authUserPassword);
+                NetworkCredential myNetworkCredential = new NetworkCredential(login, password);
                 myCredentialCache.Add(new Uri(url), "Basic", myNetworkCredential);
 
                 webRequest.Credentials = myCredentialCache;
@@ -270,7 +269,7 @@ namespace Resto.Front.Api.TorlaTro
             }
             finally
             {
-                System.Threading.Thread.CurrentThread.CurrentCulture = before;
+                Thread.CurrentThread.CurrentCulture = before;
             }
 
         }
