@@ -291,8 +291,6 @@ namespace Resto.Front.Api.TorlaTro.Helpers
 
             var transaction = Settings.Default.DefaultTransaction;
 
-            // 1. получить по pointofsale список из settings
-
             if (Transactions != null && Transactions.ContainsKey(pos.Id))
                 transaction = Transactions[pos.Id];
 
